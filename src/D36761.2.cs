@@ -1,0 +1,695 @@
+#pragma warning disable 109 // implicit new supression. used to override virtual member esp. for Form
+#pragma warning disable 1591
+using System;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Microsoft.VisualBasic.CompilerServices;
+
+namespace TellaLix.DemoBoards.DC1976AB
+{
+	public partial class D36761 : System.Windows.Forms.Form
+	{
+		#region Class-level Declarations
+
+        /// <summary>
+        /// Data structure for form-specific info to be saved.
+        /// </summary>
+        [Serializable()]
+        public class OBDEREN36761PersistentData
+        {
+            /// <summary>
+            /// The field names and types of this serialized class define the layout of the saved
+            /// file. Renaming, retyping or removing a field stops earlier files from loading with
+            /// BinaryFormatter.
+            /// </summary>
+            public bool SaveConfig; // store or restore GUI at startup or shutdown
+            public bool UpdateStatus; // Update status as commands are issued
+            public bool UpdateCommand; // Update commands when dependent fields are changed
+
+            public bool ShutdownSave; // store GUI to GUI file on exit
+
+            /// <summary>
+            /// Register values are stored as the hex text of the matching write box.
+            /// </summary>
+            public string BUCK1regval;
+            public string BUCK2regval;
+            public string BUCK3regval;
+            public string BUCK4regval;
+
+            public string LDOAregval;
+            public string LDOBregval;
+            public string SQD1regval;
+            public string SQD2regval;
+
+            public string CNTRLregval;
+
+            public string DVB1Aregval;
+            public string DVB1Bregval;
+            public string DVB2Aregval;
+            public string DVB2Bregval;
+            public string DVB3Aregval;
+            public string DVB3Bregval;
+            public string DVB4Aregval;
+            public string DVB4Bregval;
+
+            public string MSKIRQregval;
+            public string MSKPGregval;
+
+            public string USERregval;
+            /// <summary>
+            /// Resistor and multiplier values are filled by
+            /// ResistorValues3676.StoreCurrentResistorValues and saved in the same file.
+            /// </summary>
+            public float RupB1;
+            public float RloB1;
+            public float RupB2;
+            public float RloB2;
+            public float RupB3;
+            public float RloB3;
+            public float RupB4;
+            public float RloB4;
+
+            public float RupLDO1;
+            public float RloLDO1;
+            public float RupLDO2;
+            public float RloLDO2;
+            public float RupLDO3;
+            public float RloLDO3;
+            public float RupLDO4;
+            public float RloLDO4;
+
+            public float RupB1trnc;
+            public float RloB1trnc;
+            public float RupB2trnc;
+            public float RloB2trnc;
+            public float RupB3trnc;
+            public float RloB3trnc;
+            public float RupB4trnc;
+            public float RloB4trnc;
+
+            public float RupLDO1trnc;
+            public float RloLDO1trnc;
+            public float RupLDO2trnc;
+            public float RloLDO2trnc;
+            public float RupLDO3trnc;
+            public float RloLDO3trnc;
+            public float RupLDO4trnc;
+            public float RloLDO4trnc;
+        }
+
+        #endregion
+
+
+        #region Class Event Handlers
+
+        /// <summary>
+        /// Read DAC ranges and adjust Vref and Voltage set point accordingly.
+        /// Change may come from control or from mouse wheel action.
+        /// </summary>
+        /// <param name="EventSender"></param>
+        /// <param name="EventArgs"></param>
+		private void Buck3STBYDACslider_Change(int value)
+		{
+			// The slider runs opposite to the DAC code: slider 0 gives DAC code 31 and slider 31
+			// gives code 0. checked() makes an out-of-range slider value throw instead of
+			// wrapping.
+			int tempDACValue = checked(31 - value);
+			// The Vref is shown in millivolts: code times DACstep plus DACminV.
+			Buck3STBYVrefBox.Text = Conversions.ToString(tempDACValue * DACstep + DACminV);
+			// The set point is read back from the Vref box, converted from mV to V, scaled by the
+			// buck 3 output multiplier and rounded to 3 decimals.
+			Buck3STBYSetBox.Text = Conversions.ToString(Math.Round(ResistorValues3676.Vout3Mult * (Conversions.ToSingle(Buck3STBYVrefBox.Text) / 1000f), 3));
+
+            // Only the low 5 bits (mask 31) take the DAC code. The top 3 bits (mask 224) keep what
+            // the register box already holds. For example, box "e5" and slider 10 give code 21
+            // (0x15), 0xE5 & 0xE0 = 0xE0, and the result is 0xF5. The box must hold valid hex or
+            // Convert.ToByte throws.
+            byte tempbyte = (byte)((byte)(tempDACValue & 31) | (byte)(Convert.ToByte((string)DVB3BwriteBox.Text, 16) & 224));
+
+			// Pad to two hex digits so every register string sent to the adapter has the same
+			// width, for example 0x0A becomes "0a".
+			if (tempbyte < 16)
+			{
+				DVB3BwriteBox.Text = "0" + Convert.ToString(tempbyte, 16);
+			}
+			else
+			{
+				DVB3BwriteBox.Text = Convert.ToString(tempbyte, 16);
+			}
+		}
+
+		/// <summary>
+		/// Acting only on EndScroll means a drag produces one register update and one send, not one
+		/// for every step of the drag.
+		/// </summary>
+		private void Buck4NormDACslider_Scroll(Object eventSender, ScrollEventArgs eventArgs)
+		{
+			if (eventArgs.Type == ScrollEventType.EndScroll)
+			{
+				Buck4NormDACslider_Change(eventArgs.NewValue);
+			}
+		}
+
+        /// <summary>
+        /// Read DAC ranges and adjust Vref and Voltage set point accordingly.
+        /// Change may come from control or from mouse wheel action.
+        /// </summary>
+        /// <param name="EventSender"></param>
+        /// <param name="EventArgs"></param>
+		private void Buck4NormDACslider_Change(int value)
+		{
+			// Same inverted mapping as the other DAC sliders: slider 0 gives code 31.
+			int tempDACValue = checked(31 - value);
+
+			Buck4NORMVrefBox.Text = Conversions.ToString(tempDACValue * DACstep + DACminV);
+			// Uses the buck 4 multiplier, shared with the standby slider for buck 4.
+			Buck4NORMSetBox.Text = Conversions.ToString(Math.Round(ResistorValues3676.Vout4Mult * (Conversions.ToSingle(Buck4NORMVrefBox.Text) / 1000f), 3));
+
+            // Keeps the top 3 bits of DVB4A and replaces only the 5-bit DAC field.
+            byte tempbyte = (byte)((byte)(tempDACValue & 31) | (byte)(Convert.ToByte((string)DVB4AwriteBox.Text, 16) & 224));
+
+			if (tempbyte < 16)
+			{
+                DVB4AwriteBox.Text = "0" + Convert.ToString(tempbyte, 16);
+			}
+			else
+			{
+                DVB4AwriteBox.Text = Convert.ToString(tempbyte, 16);
+			}
+		}
+
+        /// <summary>
+        /// Read DAC ranges and adjust Vref and Voltage set point accordingly.
+        /// Change may come from control or from mouse wheel action.
+        /// </summary>
+        /// <param name="EventSender"></param>
+        /// <param name="EventArgs"></param>
+		private void Buck4STBYDACslider_Scroll(object eventSender, ScrollEventArgs eventArgs)
+        {
+            // Only the final scroll position is applied.
+            if (eventArgs.Type == ScrollEventType.EndScroll) {
+                Buck4STBYDACslider_Change(eventArgs.NewValue);
+			}
+		}
+
+        /// <summary>
+        /// Read DAC ranges and adjust Vref and Voltage set point accordingly.
+        /// Change may come from control or from mouse wheel action.
+        /// </summary>
+        /// <param name="EventSender"></param>
+        /// <param name="EventArgs"></param>
+		private void Buck4STBYDACslider_Change(int value)
+		{
+			// Same inverted mapping: slider value v gives DAC code 31 - v.
+			int tempDACValue = checked(31 - value);
+			Buck4STBYVrefBox.Text = Conversions.ToString(tempDACValue * DACstep + DACminV);
+			Buck4STBYSetBox.Text = Conversions.ToString(Math.Round(ResistorValues3676.Vout4Mult * (Conversions.ToSingle(Buck4STBYVrefBox.Text) / 1000f), 3));
+
+            // Keeps the top 3 bits of DVB4B and replaces only the 5-bit DAC field.
+            byte tempbyte = (byte)((byte)(tempDACValue & 31) | (byte)(Convert.ToByte((string)DVB4BwriteBox.Text, 16) & 224));
+
+			if (tempbyte < 16)
+			{
+                DVB4BwriteBox.Text = "0" + Convert.ToString(tempbyte, 16);
+			}
+			else
+			{
+                DVB4BwriteBox.Text = Convert.ToString(tempbyte, 16);
+			}
+		}
+		
+        /// <summary> 
+		/// Writes a BUCK1 command.
+		/// </summary>
+		/// <param name="EventSender"></param>
+		/// <param name="EventArgs"></param>
+		private void BUCK1writeBox_TextChanged(object eventSender, System.EventArgs eventArgs)
+		{
+
+			// Initing suppresses sends while the form fills its boxes during setup. Without it,
+			// loading values would write every register to the chip.
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendBUCK1();
+			}
+		}
+
+		/// <summary>
+		/// Sends the BUCK1 command and reports any status errors.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining|MethodImplOptions.NoOptimization)]private void SendBUCK1()
+		{
+			// The field after "S7AS" selects the register: 01 for BUCK1, up to 14 for USER. The
+			// box text follows as two hex digits.
+			DC590B.FTDIsend("sS7AS01S" + BUCK1writeBox.Text + "pZ");
+            // If the status check does not return 1, the whole application ends.
+            if (TestFTDIStatus(1) != 1) {
+				ProjectData.EndApp();
+            }
+		}
+
+        /// <summary>
+        /// Writes the BUCK2 command.
+        /// </summary>
+        /// <param name="EventSender"></param>
+        /// <param name="EventArgs"></param>
+		private void BUCK2writeBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendBUCK2();
+			}
+		}
+
+		private void SendBUCK2()
+		{
+			DC590B.FTDIsend("sS7AS02S" + BUCK2writeBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void BUCK3writeBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendBUCK3();
+			}
+		}
+
+		private void SendBUCK3()
+		{
+			DC590B.FTDIsend("sS7AS03S" + BUCK3writeBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void BUCK4writeBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendBUCK4();
+			}
+		}
+
+		private void SendBUCK4()
+		{
+			DC590B.FTDIsend("sS7AS04S" + BUCK4writeBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+        private void LDOAwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+        {
+            if (checkAutoUpdateCommand.Checked & !Initing)
+            {
+                SendLDOA();
+            }
+        }
+
+        private void SendLDOA()
+        {
+            DC590B.FTDIsend("sS7AS05S" + LDOAwriteBox.Text + "pZ");
+            TestFTDIStatus(1);
+        }
+
+        private void checkldo4onoff_click(Object sender, EventArgs e)
+        {
+            // Bit 2 (value 4) of LDOB is the LDO4 on/off bit. The other bits keep their current
+            // values.
+            byte tempLDOB  = Convert.ToByte((string)LDOBwriteBox.Text, 16);
+            string tempstr;
+
+            if (CheckLDO4OnOff.Checked == true)
+            {
+                tempLDOB = (byte)(tempLDOB | 4);
+            }
+            else
+            {
+                tempLDOB = (byte)(tempLDOB & ~4);
+            }
+
+            if (tempLDOB < 16)
+            {
+                // Padded to two upper-case hex digits.
+                tempstr = "0" + Convert.ToString(tempLDOB, 16).ToUpper();
+            }
+            else
+            {
+                tempstr = Convert.ToString(tempLDOB, 16).ToUpper();
+            }
+            LDOBwriteBox.Text = tempstr;
+
+            // When auto-update is on, setting the box text already sends through
+            // LDOBwriteBox_TextChanged. Sending here only when it is off avoids sending twice.
+            if (!checkAutoUpdateCommand.Checked)
+            {
+                SendLDOB();
+            }
+        }
+
+        private void ComboBoxLDO4_SelectedIndexChanged(System.Object sender, System.EventArgs e)
+        {
+            byte tempLDOB;
+            {
+                // Bits 3 and 4 (mask 24) hold the LDO4 selection. They are cleared first, so index
+                // 0 or no selection leaves both bits at zero. Index 1 sets 8, index 2 sets 16 and
+                // index 3 sets 24.
+                tempLDOB = (byte)((byte)Convert.ToByte((string)LDOBwriteBox.Text, 16) & ~24);
+                if (ComboBoxLDO4.SelectedIndex == 1)
+                {
+                    tempLDOB = (byte)(tempLDOB | 8);
+                }
+                else if (ComboBoxLDO4.SelectedIndex == 2)
+                {
+                    tempLDOB = (byte)(tempLDOB | 16);
+                }
+                else if (ComboBoxLDO4.SelectedIndex == 3)
+                {
+                    tempLDOB = (byte)(tempLDOB | 24);
+                }
+
+                // No send happens here. The change reaches the chip only through the TextChanged
+                // handler when auto-update is on.
+                if (tempLDOB < 16)
+                {
+                    LDOBwriteBox.Text = "0" + Convert.ToString(tempLDOB, 16);
+                }
+                else
+                {
+                    LDOBwriteBox.Text = Convert.ToString(tempLDOB, 16);
+                }
+            }
+
+        }
+
+        private void LDOBwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendLDOB();
+			}
+		}
+
+		private void SendLDOB()
+		{
+			DC590B.FTDIsend("sS7AS06S" + LDOBwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void SQD1writeBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendSQD1();
+			}
+		}
+
+		private void SendSQD1()
+		{
+			DC590B.FTDIsend("sS7AS07S" + SQD1writeBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void SQD2writeBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendSQD2();
+			}
+		}
+
+		private void SendSQD2()
+		{
+			DC590B.FTDIsend("sS7AS08S" + SQD2writeBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void CNTRLwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+            {
+                if (checkAutoUpdateCommand.Checked & !Initing)
+                {
+                    SendCNTRL();
+                }
+            }
+		}
+
+		private void SendCNTRL()
+		{
+			DC590B.FTDIsend("sS7AS09S" + CNTRLwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void DVB1AwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendDVB1A();
+			}
+		}
+
+		private void SendDVB1A()
+		{
+			DC590B.FTDIsend("sS7AS0AS" + DVB1AwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void DVB1BwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendDVB1B();
+			}
+		}
+
+		private void SendDVB1B()
+		{
+			DC590B.FTDIsend("sS7AS0BS" + DVB1BwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void DVB2AwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendDVB2A();
+			}
+		}
+
+		private void SendDVB2A()
+		{
+			DC590B.FTDIsend("sS7AS0CS" + DVB2AwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void DVB2BwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendDVB2B();
+			}
+		}
+
+		private void SendDVB2B()
+		{
+			DC590B.FTDIsend("sS7AS0DS" + DVB2BwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void DVB3AwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendDVB3A();
+			}
+		}
+
+		private void SendDVB3A()
+		{
+			DC590B.FTDIsend("sS7AS0ES" + DVB3AwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void DVB3BwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendDVB3B();
+			}
+		}
+
+		private void SendDVB3B()
+		{
+			DC590B.FTDIsend("sS7AS0FS" + DVB3BwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void DVB4AwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+            {
+                if (checkAutoUpdateCommand.Checked & !Initing)
+                {
+                    SendDVB4A();
+                }
+            }
+		}
+
+		private void SendDVB4A()
+		{
+			DC590B.FTDIsend("sS7AS10S" + DVB4AwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void DVB4BwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendDVB4B();
+			}
+		}
+
+		private void SendDVB4B()
+		{
+			DC590B.FTDIsend("sS7AS11S" + DVB4BwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void MSKIRQwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+            if (checkAutoUpdateCommand.Checked & !Initing)
+            {
+                SendMSKIRQ();
+            }
+		}
+
+		private void SendMSKIRQ()
+		{
+			DC590B.FTDIsend("sS7AS12S" + MSKIRQwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void MSKPGwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendMSKPG();
+			}
+		}
+
+		private void SendMSKPG()
+		{
+			DC590B.FTDIsend("sS7AS13S" + MSKPGwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		private void USERwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendUSER();
+			}
+		}
+
+		private void SendUSER()
+		{
+			DC590B.FTDIsend("sS7AS14S" + USERwriteBox.Text + "pZ");
+			TestFTDIStatus(1);
+		}
+
+		/// <summary>
+		///  Sets parameters to the value indicated by the controls
+		/// </summary>
+		/// <param name="EventSender"></param>
+		/// <param name="EventArgs"></param>
+        private void CommandStoreCurrent_Click(System.Object eventSender, System.EventArgs eventArgs)
+		{
+            // Saves the register boxes, the resistor values and the option checkboxes to
+            // OBDEREN36761Data.dat in the working directory.
+            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter b;
+            System.IO.Stream s;
+
+            // create a new persistent form data object
+            OBDEREN36761PersistentData edf = new OBDEREN36761PersistentData();
+            
+            // open a stream for writing to disk
+            s = new System.IO.FileStream("OBDEREN36761Data.dat", System.IO.FileMode.OpenOrCreate);
+
+            // get a serialize object
+            b = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+
+            // get state of the values on this form
+            edf.BUCK1regval = BUCK1writeBox.Text;
+            // Register values are saved as the hex text shown in the boxes, not as parsed bytes.
+            edf.BUCK2regval = BUCK2writeBox.Text;
+            edf.BUCK3regval = BUCK3writeBox.Text;
+            edf.BUCK4regval = BUCK4writeBox.Text;
+            edf.LDOAregval = LDOAwriteBox.Text;
+            edf.LDOBregval = LDOBwriteBox.Text;
+            edf.SQD1regval = SQD1writeBox.Text;
+            edf.SQD2regval = SQD2writeBox.Text;
+            edf.CNTRLregval = CNTRLwriteBox.Text;
+            edf.DVB1Aregval = DVB1AwriteBox.Text;
+            edf.DVB1Bregval = DVB1BwriteBox.Text;
+            edf.DVB2Aregval = DVB2AwriteBox.Text;
+            edf.DVB2Bregval = DVB2BwriteBox.Text;
+            edf.DVB3Aregval = DVB3AwriteBox.Text;
+            edf.DVB3Bregval = DVB3BwriteBox.Text;
+            edf.DVB4Aregval = DVB4AwriteBox.Text;
+            edf.DVB4Bregval = DVB4BwriteBox.Text;
+            edf.MSKIRQregval = MSKIRQwriteBox.Text;
+            edf.MSKPGregval = MSKPGwriteBox.Text;
+            edf.USERregval = USERwriteBox.Text;
+            // store resistor values. These are in another form but serialized in the same file.
+            ResistorValues3676.StoreCurrentResistorValues(edf);
+
+            // now get the current state of configuration controls
+            edf.UpdateCommand = checkAutoUpdateCommand.Checked;
+            // These flags decide, on the next load, whether edits auto-send and whether settings
+            // are saved on exit and loaded at startup.
+            edf.UpdateStatus = checkAutoUpdateStatus.Checked;
+            edf.ShutdownSave = OptShutdownStoreCurrent.Checked;
+            edf.SaveConfig = OptStartupLoadStored.Checked;
+
+            // do the actual writing
+            b.Serialize(s, edf);
+            // The stream is closed only after a successful Serialize. An exception before this
+            // point leaves the file open.
+            s.Close();
+
+		}
+		
+		/// <summary>
+		/// Before unloading the form, store the settings if requested and close the interface.
+		/// </summary>
+		/// <param name="EventSender"></param>
+		/// <param name="EventArgs"></param>
+		private void D3589_FormClosed(System.Object eventSender, System.Windows.Forms.FormClosedEventArgs eventArgs)
+		{
+            // Settings are saved first, while the other forms are still open, because the resistor
+            // values are read from ResistorValues3676.
+            if (OptShutdownStoreCurrent.Checked) {
+                CommandStoreCurrent_Click(CommandStoreCurrent, new System.EventArgs());
+			}
+            
+            // unload all forms opened for this demo boards
+            if (ResistorValues3676.Created) {
+                ResistorValues3676.Close();
+            }
+            
+            // unload all forms opened for this demo boards
+            if (Sequencing3676.Created) {
+                Sequencing3676.Close();
+            }
+            
+            if (AdvancedSettings3676.Created)
+            {
+                AdvancedSettings3676.Close();
+            }
+            // The timer stops before the adapter is closed, so no tick runs against a closed
+            // adapter.
+            Timer1.Enabled = false;
+            DC590B.FTDIclose();
+		}
+		#endregion
+
+	}
+}
+#pragma warning restore 109
+#pragma warning restore 1591
