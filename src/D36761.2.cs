@@ -1,8 +1,10 @@
 #pragma warning disable 109 // implicit new supression. used to override virtual member esp. for Form
 #pragma warning disable 1591
 using System;
+using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace TellaLix.DemoBoards.DC1976AB
@@ -97,6 +99,29 @@ namespace TellaLix.DemoBoards.DC1976AB
             public float RloLDO4trnc;
         }
 
+
+        /// <summary>
+        /// The DC590 controller that talks to the board.
+        /// </summary>
+        private FTDIinterface DC590B = new FTDIinterface();
+        /// <summary>
+        /// True until D36761_Load has opened the controller, so the boxes' initial texts are not sent.
+        /// </summary>
+        private bool Initing = true;
+        /// <summary>
+        /// True when the controller is a Linduino, which has no I/O expander to read IRQB from.
+        /// </summary>
+        private bool Linduino;
+        /// <summary>
+        /// DAC code 0 is DACminV mV and each code adds DACstep mV.
+        /// </summary>
+        private float DACstep = 12.5f;
+        private float DACminV = 412.5f;
+        private const string Reg3676MSKPGDef = "FF";
+
+        private ResistorValues3676 ResistorValues3676 = new ResistorValues3676();
+        private Sequencing3676 Sequencing3676 = new Sequencing3676();
+        private AdvancedSettings3676 AdvancedSettings3676 = new AdvancedSettings3676();
         #endregion
 
 
@@ -686,6 +711,269 @@ namespace TellaLix.DemoBoards.DC1976AB
             // adapter.
             Timer1.Enabled = false;
             DC590B.FTDIclose();
+		}
+
+		/// <summary>
+		/// Reads the controller's answer to the command just sent, up to the count-th newline.
+		/// Returns 1 when the chip acknowledged; shows a warning and returns -1 when the answer
+		/// holds an "N".
+		/// </summary>
+		private int TestFTDIStatus(int count)
+		{
+			string answer;
+			return TestFTDIStatus(count, out answer);
+		}
+
+		private int TestFTDIStatus(int count, out string answer)
+		{
+			answer = "";
+			while (count > 0)
+			{
+				DC590B.FTDIreceive(1);
+				if (DC590B.strReadBuffer.Length == 0)
+				{
+					break;
+				}
+				answer += DC590B.strReadBuffer;
+				if (DC590B.strReadBuffer == "\n")
+				{
+					count--;
+				}
+			}
+			if (answer.Contains("N"))
+			{
+				MessageBox.Show("OBDEREN3676-1 did not acknowledge.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				return -1;
+			}
+			return 1;
+		}
+
+		/// <summary>
+		/// Reads one register into a box as two hex digits; the box keeps its text when the chip
+		/// does not acknowledge.
+		/// </summary>
+		private bool ReadRegister(int register, TextBox box)
+		{
+			string answer;
+			DC590B.FTDIsend("sS7AS" + register.ToString("X2") + "sS7BRpZ");
+			if (TestFTDIStatus(1, out answer) != 1)
+			{
+				return false;
+			}
+			box.Text = Strings.Left(answer, 2);
+			return true;
+		}
+
+		private void ReadAllRegisters()
+		{
+			TextBox[] readBoxes = { BUCK1readBox, BUCK2readBox, BUCK3readBox, BUCK4readBox, LDOAreadBox, LDOBreadBox, SQD1readBox, SQD2readBox, CNTRLreadBox, DVB1AreadBox,
+				DVB1BreadBox, DVB2AreadBox, DVB2BreadBox, DVB3AreadBox, DVB3BreadBox, DVB4AreadBox, DVB4BreadBox, MSKIRQreadBox, MSKPGreadBox, USERreadBox };
+			for (int register = 1; register <= readBoxes.Length; register++)
+			{
+				ReadRegister(register, readBoxes[register - 1]);
+			}
+		}
+
+		private void ParseIRQSTAT()
+		{
+			ReadRegister(0x15, IRQSTATBox);
+		}
+
+		private void ParsePGSTATL()
+		{
+			ReadRegister(0x16, PGSTATLBox);
+		}
+
+		/// <summary>
+		/// Bits 0-3 of PGSTATRT are Buck1-Buck4 and bits 4-7 LDO1-LDO4; 1 means power good.
+		/// </summary>
+		private void ParsePGSTATRT()
+		{
+			if (ReadRegister(0x17, PGSTATRTBox))
+			{
+				byte tempbyte = Convert.ToByte(PGSTATRTBox.Text, 16);
+				CheckBox[] checkBoxes = { CheckPGSTATRTBuck1, CheckPGSTATRTBuck2, CheckPGSTATRTBuck3, CheckPGSTATRTBuck4,
+					CheckPGSTATRTLDO1, CheckPGSTATRTLDO2, CheckPGSTATRTLDO3, CheckPGSTATRTLDO4 };
+				for (int bit = 0; bit < checkBoxes.Length; bit++)
+				{
+					checkBoxes[bit].Checked = (tempbyte & (1 << bit)) != 0;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Reads the chip's IRQB pin, bit 7 of the board's I/O expander port 1 (low means an
+		/// interrupt is pending). A Linduino has no expander.
+		/// </summary>
+		private void PollIRQB()
+		{
+			if (Linduino)
+			{
+				return;
+			}
+			DC590B.FTDIsend("MX");
+			DC590B.FTDIsend("sSC1QRp");
+			DC590B.FTDIreceive(4);
+			DC590B.FTDIsend("MI");
+			if ((Convert.ToByte(Strings.Mid(DC590B.strReadBuffer, 3, 2), 16) & 128) == 0)
+			{
+				InterruptFlag.Text = "Interrupt";
+				InterruptFlag.BackColor = Color.Red;
+			}
+			else
+			{
+				InterruptFlag.Text = "No Interrupt";
+				InterruptFlag.BackColor = Color.LightGreen;
+			}
+		}
+
+		private void comClearInterrupt_Click(object eventSender, System.EventArgs eventArgs)
+		{
+			DC590B.FTDIsend("sS7AS1FS00pZ"); //Write CLIRQ
+			TestFTDIStatus(1);
+		}
+
+		private void comHardReset_Click(object eventSender, System.EventArgs eventArgs)
+		{
+			DC590B.FTDIsend("sS7AS1ES00pZ"); //Write HRST
+			TestFTDIStatus(1);
+			commandStatusReadback_Click(commandStatusReadback, System.EventArgs.Empty);
+		}
+
+		private void Timer1_Tick(object eventSender, System.EventArgs eventArgs)
+		{
+			if (checkAutoUpdateStatus.Checked)
+			{
+				commandStatusReadback_Click(commandStatusReadback, System.EventArgs.Empty);
+			}
+		}
+
+		/// <summary>
+		/// Sends every register, for when auto-update is off.
+		/// </summary>
+		private void commandUpdatecommand_Click(object eventSender, System.EventArgs eventArgs)
+		{
+			SendBUCK1();
+			SendBUCK2();
+			SendBUCK3();
+			SendBUCK4();
+			SendLDOA();
+			SendLDOB();
+			SendSQD1();
+			SendSQD2();
+			SendCNTRL();
+			SendDVB1A();
+			SendDVB1B();
+			SendDVB2A();
+			SendDVB2B();
+			SendDVB3A();
+			SendDVB3B();
+			SendDVB4A();
+			SendDVB4B();
+			SendMSKIRQ();
+			SendMSKPG();
+			SendUSER();
+		}
+
+		private void checkAutoUpdateCommand_CheckedChanged(object eventSender, System.EventArgs eventArgs)
+		{
+			commandUpdatecommand.Enabled = !checkAutoUpdateCommand.Checked;
+		}
+
+		private void checkAutoUpdateStatus_CheckedChanged(object eventSender, System.EventArgs eventArgs)
+		{
+			commandStatusReadback.Enabled = !checkAutoUpdateStatus.Checked;
+		}
+
+		/// <summary>
+		/// Replaces the bits of mask in a register box with value, keeping the other bits, and
+		/// writes the box back as two hex digits; its TextChanged sends it when auto-update is on.
+		/// </summary>
+		private void SetRegisterBits(TextBox writeBox, int mask, int value)
+		{
+			byte tempbyte = (byte)((Convert.ToByte(writeBox.Text, 16) & ~mask) | (value & mask));
+			writeBox.Text = tempbyte.ToString("x2");
+		}
+
+		// BUCK4 bits 6-5: 00 pulse-skipping, 01 Burst, 10 forced continuous
+		private void optBuck4skip_Click(object eventSender, System.EventArgs eventArgs)
+		{
+			SetRegisterBits(BUCK4writeBox, 96, 0);
+		}
+
+		private void optBuck4Burst_Click(object eventSender, System.EventArgs eventArgs)
+		{
+			SetRegisterBits(BUCK4writeBox, 96, 32);
+		}
+
+		private void optBuck4Forced_Click(object eventSender, System.EventArgs eventArgs)
+		{
+			SetRegisterBits(BUCK4writeBox, 96, 64);
+		}
+
+		// BUCK4 bit 3: phase; bit 2: clock rate. No selection counts as index 0.
+		private void ComboBoxBuck4Phase_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			SetRegisterBits(BUCK4writeBox, 8, Math.Max(ComboBoxBuck4Phase.SelectedIndex, 0) << 3);
+		}
+
+		private void ComboBoxBuck4Freq_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			SetRegisterBits(BUCK4writeBox, 4, Math.Max(ComboBoxBuck4Freq.SelectedIndex, 0) << 2);
+		}
+
+		// Bit 0 of BUCK1-BUCK4: switch dv/dt
+		private void ComboBoxdvdtBuck1_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			SetRegisterBits(BUCK1writeBox, 1, Math.Max(ComboBoxdvdtBuck1.SelectedIndex, 0));
+		}
+
+		private void ComboBoxdvdtBuck2_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			SetRegisterBits(BUCK2writeBox, 1, Math.Max(ComboBoxdvdtBuck2.SelectedIndex, 0));
+		}
+
+		private void ComboBoxdvdtBuck3_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			SetRegisterBits(BUCK3writeBox, 1, Math.Max(ComboBoxdvdtBuck3.SelectedIndex, 0));
+		}
+
+		private void ComboBoxdvdtBuck4_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			SetRegisterBits(BUCK4writeBox, 1, Math.Max(ComboBoxdvdtBuck4.SelectedIndex, 0));
+		}
+
+		// CNTRL bits 4-2: UV warning threshold; bits 1-0: OT warning level
+		private void ComboUVWarning_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			SetRegisterBits(CNTRLwriteBox, 28, Math.Max(ComboUVWarning.SelectedIndex, 0) << 2);
+		}
+
+		private void ComboOTWarning_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			SetRegisterBits(CNTRLwriteBox, 3, Math.Max(ComboOTWarning.SelectedIndex, 0));
+		}
+
+		private void Buck3STBYDACslider_Scroll(object eventSender, ScrollEventArgs eventArgs)
+		{
+			if (eventArgs.Type == ScrollEventType.EndScroll)
+			{
+				Buck3STBYDACslider_Change(eventArgs.NewValue);
+			}
+		}
+
+		/// <summary>
+		/// Sets each DAC knob from its register (knob = 31 minus the low 5 bits) and shows its
+		/// Vref and set point.
+		/// </summary>
+		private void updateknobs()
+		{
+			Buck3STBYDACslider.Value = 31 - (Convert.ToByte(DVB3BwriteBox.Text, 16) & 31);
+			Buck3STBYDACslider_Change(Buck3STBYDACslider.Value);
+			Buck4NormDACslider.Value = 31 - (Convert.ToByte(DVB4AwriteBox.Text, 16) & 31);
+			Buck4NormDACslider_Change(Buck4NormDACslider.Value);
+			Buck4STBYDACslider.Value = 31 - (Convert.ToByte(DVB4BwriteBox.Text, 16) & 31);
+			Buck4STBYDACslider_Change(Buck4STBYDACslider.Value);
 		}
 		#endregion
 
