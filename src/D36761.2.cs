@@ -99,7 +99,6 @@ namespace TellaLix.DemoBoards.DC1976AB
             public float RloLDO4trnc;
         }
 
-
         /// <summary>
         /// The DC590 controller that talks to the board.
         /// </summary>
