@@ -266,10 +266,7 @@ namespace TellaLix.DemoBoards.DC1976AB
 			// The field after "S7AS" selects the register: 01 for BUCK1, up to 14 for USER. The
 			// box text follows as two hex digits.
 			DC590B.FTDIsend("sS7AS01S" + BUCK1writeBox.Text + "pZ");
-            // If the status check does not return 1, the whole application ends.
-            if (TestFTDIStatus(1) != 1) {
-				ProjectData.EndApp();
-            }
+			TestFTDIStatus(1);
 		}
 
         /// <summary>

@@ -690,9 +690,12 @@ namespace TellaLix.DemoBoards.DC1976AB
 			  OBDEREN36761PersistentData tmpstatestruct = new OBDEREN36761PersistentData();
 			  System.IO.Stream openfilestream = new System.IO.FileStream("OBDEREN36761Data.dat", System.IO.FileMode.Open);
 			  BinaryFormatter deserializestream = new BinaryFormatter();
-			  tmpstatestruct = (OBDEREN36761PersistentData) deserializestream.Deserialize(openfilestream);
-			  OptStartupLoadStored.Checked = tmpstatestruct.SaveConfig;
-			  openfilestream.Close();
+			  try {
+			      tmpstatestruct = (OBDEREN36761PersistentData) deserializestream.Deserialize(openfilestream);
+			      OptStartupLoadStored.Checked = tmpstatestruct.SaveConfig;
+			  } finally {
+			      openfilestream.Close();
+			  }
 				if (OptStartupLoadStored.Checked) {
 					commandLoadStored_Click(commandLoadStored, System.EventArgs.Empty);
 				} else {
@@ -778,8 +781,11 @@ namespace TellaLix.DemoBoards.DC1976AB
 				OBDEREN36761PersistentData tmpstatestruct = new OBDEREN36761PersistentData();
                 System.IO.Stream openfilestream = new System.IO.FileStream("OBDEREN36761Data.dat", System.IO.FileMode.Open);
                 BinaryFormatter deserializestream = new BinaryFormatter();
-                tmpstatestruct = (OBDEREN36761PersistentData) deserializestream.Deserialize(openfilestream);
-                openfilestream.Close();
+                try {
+                    tmpstatestruct = (OBDEREN36761PersistentData) deserializestream.Deserialize(openfilestream);
+                } finally {
+                    openfilestream.Close();
+                }
 
                 //Assign data to form
                 BUCK1writeBox.Text = tmpstatestruct.BUCK1regval;
