@@ -681,7 +681,7 @@ namespace TellaLix.DemoBoards.DC1976AB
 		/// </summary>
 		/// <param name="EventSender"></param>
 		/// <param name="EventArgs"></param>
-		private void D3589_FormClosed(System.Object eventSender, System.Windows.Forms.FormClosedEventArgs eventArgs)
+		private void D36761_FormClosed(System.Object eventSender, System.Windows.Forms.FormClosedEventArgs eventArgs)
 		{
             // Settings are saved first, while the other forms are still open, because the resistor
             // values are read from ResistorValues3676.

@@ -18,7 +18,7 @@ namespace TellaLix.DemoBoards.DC1976AB
 	public partial class D36761 : System.Windows.Forms.Form
 	{
 
-		#region VB_Naming Debt
+		#region Controls
 
 		/// <summary>
 		/// The backing field for the property <see cref="MSKPGreadBox" />
@@ -71,9 +71,9 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private System.Windows.Forms.CheckBox _CheckPGSTATRTLDO4;
 
 		/// <summary>
-		/// The backing field for the property <see cref="Label20" />
+		/// The backing field for the property <see cref="PGSTATRTLabel" />
 		/// </summary>
-		private System.Windows.Forms.Label _Label20;
+		private System.Windows.Forms.Label _PGSTATRTLabel;
 
 		/// <summary>
 		/// The backing field for the property <see cref="PGSTATRTBox" />
@@ -116,14 +116,14 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private System.Windows.Forms.ComboBox _ComboBoxBuck4Freq;
 
 		/// <summary>
-		/// The backing field for the property <see cref="Label56" />
+		/// The backing field for the property <see cref="Buck4PhaseLabel" />
 		/// </summary>
-		private System.Windows.Forms.Label _Label56;
+		private System.Windows.Forms.Label _Buck4PhaseLabel;
 
 		/// <summary>
-		/// The backing field for the property <see cref="Label57" />
+		/// The backing field for the property <see cref="Buck4FreqLabel" />
 		/// </summary>
-		private System.Windows.Forms.Label _Label57;
+		private System.Windows.Forms.Label _Buck4FreqLabel;
 
 		/// <summary>
 		/// The backing field for the property <see cref="ComboBoxdvdtBuck1" />
@@ -131,9 +131,9 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private System.Windows.Forms.ComboBox _ComboBoxdvdtBuck1;
 
 		/// <summary>
-		/// The backing field for the property <see cref="Label44" />
+		/// The backing field for the property <see cref="dvdtBuck1Label" />
 		/// </summary>
-		private System.Windows.Forms.Label _Label44;
+		private System.Windows.Forms.Label _dvdtBuck1Label;
 
 		/// <summary>
 		/// The backing field for the property <see cref="ComboBoxdvdtBuck2" />
@@ -141,9 +141,9 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private System.Windows.Forms.ComboBox _ComboBoxdvdtBuck2;
 
 		/// <summary>
-		/// The backing field for the property <see cref="Label45" />
+		/// The backing field for the property <see cref="dvdtBuck2Label" />
 		/// </summary>
-		private System.Windows.Forms.Label _Label45;
+		private System.Windows.Forms.Label _dvdtBuck2Label;
 
 		/// <summary>
 		/// The backing field for the property <see cref="ComboBoxdvdtBuck3" />
@@ -151,9 +151,9 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private System.Windows.Forms.ComboBox _ComboBoxdvdtBuck3;
 
 		/// <summary>
-		/// The backing field for the property <see cref="Label46" />
+		/// The backing field for the property <see cref="dvdtBuck3Label" />
 		/// </summary>
-		private System.Windows.Forms.Label _Label46;
+		private System.Windows.Forms.Label _dvdtBuck3Label;
 
 		/// <summary>
 		/// The backing field for the property <see cref="ComboBoxdvdtBuck4" />
@@ -161,9 +161,9 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private System.Windows.Forms.ComboBox _ComboBoxdvdtBuck4;
 
 		/// <summary>
-		/// The backing field for the property <see cref="Label47" />
+		/// The backing field for the property <see cref="dvdtBuck4Label" />
 		/// </summary>
-		private System.Windows.Forms.Label _Label47;
+		private System.Windows.Forms.Label _dvdtBuck4Label;
 
 		/// <summary>
 		/// The backing field for the property <see cref="ComboUVWarning" />
@@ -171,9 +171,9 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private System.Windows.Forms.ComboBox _ComboUVWarning;
 
 		/// <summary>
-		/// The backing field for the property <see cref="Label39" />
+		/// The backing field for the property <see cref="UVWarningLabel" />
 		/// </summary>
-		private System.Windows.Forms.Label _Label39;
+		private System.Windows.Forms.Label _UVWarningLabel;
 
 		/// <summary>
 		/// The backing field for the property <see cref="ComboOTWarning" />
@@ -181,9 +181,9 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private System.Windows.Forms.ComboBox _ComboOTWarning;
 
 		/// <summary>
-		/// The backing field for the property <see cref="Label42" />
+		/// The backing field for the property <see cref="OTWarningLabel" />
 		/// </summary>
-		private System.Windows.Forms.Label _Label42;
+		private System.Windows.Forms.Label _OTWarningLabel;
 
 		/// <summary>
 		/// The backing field for the property <see cref="CheckLDO4OnOff" />
@@ -265,11 +265,11 @@ namespace TellaLix.DemoBoards.DC1976AB
 			set { _CheckPGSTATRTLDO4 = value; }
 		}
 
-		public virtual System.Windows.Forms.Label Label20
+		public virtual System.Windows.Forms.Label PGSTATRTLabel
 		{
-			get { return _Label20; }
+			get { return _PGSTATRTLabel; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _Label20 = value; }
+			set { _PGSTATRTLabel = value; }
 		}
 
 		public virtual System.Windows.Forms.TextBox PGSTATRTBox
@@ -394,18 +394,18 @@ namespace TellaLix.DemoBoards.DC1976AB
 			}
 		}
 
-		public virtual System.Windows.Forms.Label Label56
+		public virtual System.Windows.Forms.Label Buck4PhaseLabel
 		{
-			get { return _Label56; }
+			get { return _Buck4PhaseLabel; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _Label56 = value; }
+			set { _Buck4PhaseLabel = value; }
 		}
 
-		public virtual System.Windows.Forms.Label Label57
+		public virtual System.Windows.Forms.Label Buck4FreqLabel
 		{
-			get { return _Label57; }
+			get { return _Buck4FreqLabel; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _Label57 = value; }
+			set { _Buck4FreqLabel = value; }
 		}
 
 		internal virtual System.Windows.Forms.ComboBox ComboBoxdvdtBuck1
@@ -426,11 +426,11 @@ namespace TellaLix.DemoBoards.DC1976AB
 			}
 		}
 
-		internal virtual System.Windows.Forms.Label Label44
+		internal virtual System.Windows.Forms.Label dvdtBuck1Label
 		{
-			get { return _Label44; }
+			get { return _dvdtBuck1Label; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _Label44 = value; }
+			set { _dvdtBuck1Label = value; }
 		}
 
 		internal virtual System.Windows.Forms.ComboBox ComboBoxdvdtBuck2
@@ -451,11 +451,11 @@ namespace TellaLix.DemoBoards.DC1976AB
 			}
 		}
 
-		internal virtual System.Windows.Forms.Label Label45
+		internal virtual System.Windows.Forms.Label dvdtBuck2Label
 		{
-			get { return _Label45; }
+			get { return _dvdtBuck2Label; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _Label45 = value; }
+			set { _dvdtBuck2Label = value; }
 		}
 
 		internal virtual System.Windows.Forms.ComboBox ComboBoxdvdtBuck3
@@ -476,11 +476,11 @@ namespace TellaLix.DemoBoards.DC1976AB
 			}
 		}
 
-		internal virtual System.Windows.Forms.Label Label46
+		internal virtual System.Windows.Forms.Label dvdtBuck3Label
 		{
-			get { return _Label46; }
+			get { return _dvdtBuck3Label; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _Label46 = value; }
+			set { _dvdtBuck3Label = value; }
 		}
 
 		internal virtual System.Windows.Forms.ComboBox ComboBoxdvdtBuck4
@@ -501,11 +501,11 @@ namespace TellaLix.DemoBoards.DC1976AB
 			}
 		}
 
-		internal virtual System.Windows.Forms.Label Label47
+		internal virtual System.Windows.Forms.Label dvdtBuck4Label
 		{
-			get { return _Label47; }
+			get { return _dvdtBuck4Label; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _Label47 = value; }
+			set { _dvdtBuck4Label = value; }
 		}
 
 		public virtual System.Windows.Forms.ComboBox ComboUVWarning
@@ -526,11 +526,11 @@ namespace TellaLix.DemoBoards.DC1976AB
 			}
 		}
 
-		public virtual System.Windows.Forms.Label Label39
+		public virtual System.Windows.Forms.Label UVWarningLabel
 		{
-			get { return _Label39; }
+			get { return _UVWarningLabel; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _Label39 = value; }
+			set { _UVWarningLabel = value; }
 		}
 
 		public virtual System.Windows.Forms.ComboBox ComboOTWarning
@@ -551,11 +551,11 @@ namespace TellaLix.DemoBoards.DC1976AB
 			}
 		}
 
-		public virtual System.Windows.Forms.Label Label42
+		public virtual System.Windows.Forms.Label OTWarningLabel
 		{
-			get { return _Label42; }
+			get { return _OTWarningLabel; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _Label42 = value; }
+			set { _OTWarningLabel = value; }
 		}
 
 		public virtual System.Windows.Forms.CheckBox CheckLDO4OnOff
@@ -595,7 +595,7 @@ namespace TellaLix.DemoBoards.DC1976AB
 		}
 		#endregion
 
-		#region Windows Form Designer generated code 
+		#region Form Event Handlers
 
 		private void D36761_Load(object eventSender, System.EventArgs eventArgs)
 		{
