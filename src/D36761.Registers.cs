@@ -2,7 +2,6 @@
 #pragma warning disable 1591
 using System;
 using System.Drawing;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
@@ -135,9 +134,8 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private void Buck3STBYDACslider_Change(int value)
 		{
 			// The slider runs opposite to the DAC code: slider 0 gives DAC code 31 and slider 31
-			// gives code 0. checked() makes an out-of-range slider value throw instead of
-			// wrapping.
-			int tempDACValue = checked(31 - value);
+			// gives code 0.
+			int tempDACValue = 31 - value;
 			// The Vref is shown in millivolts: code times DACstep plus DACminV.
 			Buck3STBYVrefBox.Text = Conversions.ToString(tempDACValue * DACstep + DACminV);
 			// The set point is read back from the Vref box, converted from mV to V, scaled by the
@@ -148,7 +146,7 @@ namespace TellaLix.DemoBoards.DC1976AB
             // the register box already holds. For example, box "e5" and slider 10 give code 21
             // (0x15), 0xE5 & 0xE0 = 0xE0, and the result is 0xF5. The box must hold valid hex or
             // Convert.ToByte throws.
-            byte tempbyte = (byte)((byte)(tempDACValue & 31) | (byte)(Convert.ToByte((string)DVB3BwriteBox.Text, 16) & 224));
+            byte tempbyte = (byte)((tempDACValue & 31) | (Convert.ToByte(DVB3BwriteBox.Text, 16) & 224));
 
 			// Pad to two hex digits so every register string sent to the adapter has the same
 			// width, for example 0x0A becomes "0a".
@@ -183,14 +181,14 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private void Buck4NormDACslider_Change(int value)
 		{
 			// Same inverted mapping as the other DAC sliders: slider 0 gives code 31.
-			int tempDACValue = checked(31 - value);
+			int tempDACValue = 31 - value;
 
 			Buck4NORMVrefBox.Text = Conversions.ToString(tempDACValue * DACstep + DACminV);
 			// Uses the buck 4 multiplier, shared with the standby slider for buck 4.
 			Buck4NORMSetBox.Text = Conversions.ToString(Math.Round(ResistorValues3676.Vout4Mult * (Conversions.ToSingle(Buck4NORMVrefBox.Text) / 1000f), 3));
 
             // Keeps the top 3 bits of DVB4A and replaces only the 5-bit DAC field.
-            byte tempbyte = (byte)((byte)(tempDACValue & 31) | (byte)(Convert.ToByte((string)DVB4AwriteBox.Text, 16) & 224));
+            byte tempbyte = (byte)((tempDACValue & 31) | (Convert.ToByte(DVB4AwriteBox.Text, 16) & 224));
 
 			if (tempbyte < 16)
 			{
@@ -225,12 +223,12 @@ namespace TellaLix.DemoBoards.DC1976AB
 		private void Buck4STBYDACslider_Change(int value)
 		{
 			// Same inverted mapping: slider value v gives DAC code 31 - v.
-			int tempDACValue = checked(31 - value);
+			int tempDACValue = 31 - value;
 			Buck4STBYVrefBox.Text = Conversions.ToString(tempDACValue * DACstep + DACminV);
 			Buck4STBYSetBox.Text = Conversions.ToString(Math.Round(ResistorValues3676.Vout4Mult * (Conversions.ToSingle(Buck4STBYVrefBox.Text) / 1000f), 3));
 
             // Keeps the top 3 bits of DVB4B and replaces only the 5-bit DAC field.
-            byte tempbyte = (byte)((byte)(tempDACValue & 31) | (byte)(Convert.ToByte((string)DVB4BwriteBox.Text, 16) & 224));
+            byte tempbyte = (byte)((tempDACValue & 31) | (Convert.ToByte(DVB4BwriteBox.Text, 16) & 224));
 
 			if (tempbyte < 16)
 			{
@@ -261,7 +259,7 @@ namespace TellaLix.DemoBoards.DC1976AB
 		/// <summary>
 		/// Sends the BUCK1 command and reports any status errors.
 		/// </summary>
-		[System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining|MethodImplOptions.NoOptimization)]private void SendBUCK1()
+		private void SendBUCK1()
 		{
 			// The field after "S7AS" selects the register: 01 for BUCK1, up to 14 for USER. The
 			// box text follows as two hex digits.
@@ -334,7 +332,7 @@ namespace TellaLix.DemoBoards.DC1976AB
         {
             // Bit 2 (value 4) of LDOB is the LDO4 on/off bit. The other bits keep their current
             // values.
-            byte tempLDOB  = Convert.ToByte((string)LDOBwriteBox.Text, 16);
+            byte tempLDOB = Convert.ToByte(LDOBwriteBox.Text, 16);
             string tempstr;
 
             if (CheckLDO4OnOff.Checked == true)
@@ -372,7 +370,7 @@ namespace TellaLix.DemoBoards.DC1976AB
                 // Bits 3 and 4 (mask 24) hold the LDO4 selection. They are cleared first, so index
                 // 0 or no selection leaves both bits at zero. Index 1 sets 8, index 2 sets 16 and
                 // index 3 sets 24.
-                tempLDOB = (byte)((byte)Convert.ToByte((string)LDOBwriteBox.Text, 16) & ~24);
+                tempLDOB = (byte)(Convert.ToByte(LDOBwriteBox.Text, 16) & ~24);
                 if (ComboBoxLDO4.SelectedIndex == 1)
                 {
                     tempLDOB = (byte)(tempLDOB | 8);
@@ -444,12 +442,10 @@ namespace TellaLix.DemoBoards.DC1976AB
 
 		private void CNTRLwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
 		{
-            {
-                if (checkAutoUpdateCommand.Checked & !Initing)
-                {
-                    SendCNTRL();
-                }
-            }
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendCNTRL();
+			}
 		}
 
 		private void SendCNTRL()
@@ -544,12 +540,10 @@ namespace TellaLix.DemoBoards.DC1976AB
 
 		private void DVB4AwriteBox_TextChanged(System.Object eventSender, System.EventArgs eventArgs)
 		{
-            {
-                if (checkAutoUpdateCommand.Checked & !Initing)
-                {
-                    SendDVB4A();
-                }
-            }
+			if (checkAutoUpdateCommand.Checked & !Initing)
+			{
+				SendDVB4A();
+			}
 		}
 
 		private void SendDVB4A()

@@ -656,18 +656,16 @@ namespace TellaLix.DemoBoards.DC1976AB
 			{
 				//Means the I2C bus is there
 				tmpword = Conversions.ToByte("&H" +Strings.Mid(DC590B.strReadBuffer, 3, 2));
-				tmpword = Conversions.ToByte( Conversions.ToByte(tmpword | 64) );
+				tmpword = Conversions.ToByte(tmpword | 64);
 
 				if (tmpword < 16)
 				{
-					FTDIinterface tempFTDI1 = DC590B;
-					tempFTDI1.FTDIsend("sSC0S" + Strings.Mid(DC590B.strReadBuffer, 1, 2) + "S0" + Convert.ToString(tmpword, 16) + "p");
+					DC590B.FTDIsend("sSC0S" + Strings.Mid(DC590B.strReadBuffer, 1, 2) + "S0" + Convert.ToString(tmpword, 16) + "p");
 				}
 					//Put OBDEREN3676-1 in i2c and software switching mode
 				else
 				{
-					FTDIinterface tempFTDI2 = DC590B;
-					tempFTDI2.FTDIsend("sSC0S" + Strings.Mid(DC590B.strReadBuffer, 1, 2) + 'S' + Convert.ToString(tmpword, 16) + "p");
+					DC590B.FTDIsend("sSC0S" + Strings.Mid(DC590B.strReadBuffer, 1, 2) + 'S' + Convert.ToString(tmpword, 16) + "p");
 				}
 					//Put OBDEREN3676-1 in i2c and software switching mode
 			}
@@ -687,7 +685,7 @@ namespace TellaLix.DemoBoards.DC1976AB
 			if (File.Exists("OBDEREN36761Data.dat"))
 			{
 			    //Read Data File
-			  OBDEREN36761PersistentData tmpstatestruct = new OBDEREN36761PersistentData();
+			  OBDEREN36761PersistentData tmpstatestruct;
 			  System.IO.Stream openfilestream = new System.IO.FileStream("OBDEREN36761Data.dat", System.IO.FileMode.Open);
 			  BinaryFormatter deserializestream = new BinaryFormatter();
 			  try {
@@ -778,7 +776,7 @@ namespace TellaLix.DemoBoards.DC1976AB
 			//Checks to see if there is a data file
 		    if (File.Exists("OBDEREN36761Data.dat")) {
                 //Read and deserialize data file
-				OBDEREN36761PersistentData tmpstatestruct = new OBDEREN36761PersistentData();
+				OBDEREN36761PersistentData tmpstatestruct;
                 System.IO.Stream openfilestream = new System.IO.FileStream("OBDEREN36761Data.dat", System.IO.FileMode.Open);
                 BinaryFormatter deserializestream = new BinaryFormatter();
                 try {
