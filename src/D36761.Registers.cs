@@ -1,5 +1,3 @@
-#pragma warning disable 109 // implicit new supression. used to override virtual member esp. for Form
-#pragma warning disable 1591
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -969,5 +967,3 @@ namespace TellaLix.DemoBoards.DC1976AB
 
 	}
 }
-#pragma warning restore 109
-#pragma warning restore 1591

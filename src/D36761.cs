@@ -1,15 +1,10 @@
-#pragma warning disable 414, 219, 168
-
 namespace TellaLix.DemoBoards.DC1976AB
 {
-	using Microsoft;
 	using Microsoft.VisualBasic;
 	using Microsoft.VisualBasic.CompilerServices;
 	using System;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using System.Drawing.Drawing2D;
-	using System.Drawing.Printing;
 	using System.IO;
 	using System.Reflection;
 	using System.Runtime.CompilerServices;
@@ -874,4 +869,3 @@ namespace TellaLix.DemoBoards.DC1976AB
 		#endregion
 	}
 } //end of root namespace section
-#pragma warning restore 414, 219, 168
