@@ -682,9 +682,9 @@ namespace TellaLix.DemoBoards.DC1976AB
 			    //Read Data File
 			  OBDEREN36761PersistentData tmpstatestruct;
 			  System.IO.Stream openfilestream = new System.IO.FileStream("OBDEREN36761Data.dat", System.IO.FileMode.Open);
-			  BinaryFormatter deserializestream = new BinaryFormatter();
+			  BinaryFormatter deserializer = new BinaryFormatter();
 			  try {
-			      tmpstatestruct = (OBDEREN36761PersistentData) deserializestream.Deserialize(openfilestream);
+			      tmpstatestruct = (OBDEREN36761PersistentData) deserializer.Deserialize(openfilestream);
 			      OptStartupLoadStored.Checked = tmpstatestruct.SaveConfig;
 			  } finally {
 			      openfilestream.Close();
@@ -773,9 +773,9 @@ namespace TellaLix.DemoBoards.DC1976AB
                 //Read and deserialize data file
 				OBDEREN36761PersistentData tmpstatestruct;
                 System.IO.Stream openfilestream = new System.IO.FileStream("OBDEREN36761Data.dat", System.IO.FileMode.Open);
-                BinaryFormatter deserializestream = new BinaryFormatter();
+                BinaryFormatter deserializer = new BinaryFormatter();
                 try {
-                    tmpstatestruct = (OBDEREN36761PersistentData) deserializestream.Deserialize(openfilestream);
+                    tmpstatestruct = (OBDEREN36761PersistentData) deserializer.Deserialize(openfilestream);
                 } finally {
                     openfilestream.Close();
                 }
